@@ -205,7 +205,7 @@ public class QuestManager : MonoBehaviour {
 			pauseToggle = !pauseToggle;
 		}
 		
-		if (Input.GetKey(KeyCode.Escape))
+		else if (Input.GetKey(KeyCode.Escape))
 		{
 			if (pauseToggle)
 			{
@@ -551,6 +551,7 @@ public class QuestManager : MonoBehaviour {
     
 	public void setQuestID(int questId)
 	{
+		this.questId = questId;
 		getQuest(questId);
 	}
 

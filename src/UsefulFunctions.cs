@@ -220,18 +220,15 @@ public class UsefulFunctions : MonoBehaviour
     
     public void IncreaseBonusCoin()
     {
-        // The text must hold an integer. The check runs before the increment, so with a target of
-        // 10 the counter reaches 10 and success fires on the next call.
-        if (int.Parse(obtainedCoins.text) >= GetTargetCoins())
+        // The text must hold an integer. The coin is counted before the check, so the coin that
+        // brings the counter to the target wins the level.
+        int obtainedCoinsInt = int.Parse(obtainedCoins.text);
+        obtainedCoins.text = (obtainedCoinsInt + 1).ToString();
+        if (obtainedCoinsInt + 1 >= GetTargetCoins())
         {
             GameSuccess();
             PlayerPrefs.SetInt("Bonus", 1);
             DisableTimer();
-        }
-        else
-        {
-            int obtainedCoinsInt = int.Parse(obtainedCoins.text);
-            obtainedCoins.text = (obtainedCoinsInt + 1).ToString();
         }
     }
 
