@@ -82,7 +82,11 @@ public static class LevelScene
             {
                 targetObject = targets.Select(target => new UsefulFunctions.DropTargets.TrgtPrprtis { targetname = target.tag, count = target.count }).ToArray()
             };
-            Transform[] arrowTargets = targets.SelectMany(target => Enumerable.Range(0, target.count).Select(i => Tagged(target.tag + i, level, target.tag).transform)).ToArray();
+            Transform[] arrowTargets = targets.SelectMany(target => Enumerable.Range(0, target.count).Select(i => Tagged(target.tag + i, level, target.tag, typeof(Collider)).transform)).ToArray();
+            for (int i = 0; i < arrowTargets.Length; i++)
+            {
+                arrowTargets[i].position = new Vector3(quest * 100, 0, 20 + 5 * i);
+            }
             functions.arrowTargets[quest] = new UsefulFunctions.ArrowTarget
             {
                 levelTargets = IsEnemyCarQuest(quest) ? new[] { (quest == 5 ? functions.lvl6EnemyCar : functions.lvl7EnemyCar).transform }

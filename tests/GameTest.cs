@@ -37,6 +37,18 @@ public abstract class GameTest
         }
     }
 
+    // A quest past its start panel, the tutorial already done.
+    protected static void Start(int quest)
+    {
+        PlayerPrefs.SetInt("isTutorial", 1);
+        Play(quest);
+        Run("click StartOk");
+    }
+
     // Active in the scene, as the player sees it.
     protected static bool Shown(string name) => GameObject.Find(name);
+
+    protected static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    protected static RCCCarControllerV2 Car() => GameObject.FindGameObjectWithTag("Player").GetComponent<RCCCarControllerV2>();
 }
