@@ -54,7 +54,7 @@ public static class LevelScene
         functions.lvl5EnemyCar = EnemyCar("EnemyCar5", "Untagged");
         functions.lvl6EnemyCar = EnemyCar("EnemyCar6", "lvl6EnemyCar");
         functions.lvl7EnemyCar = EnemyCar("EnemyCar7", "lvl7EnemyCar");
-        functions.lvl5finsishLine = Inactive(Make("FinishLine", null, typeof(Collider)));
+        functions.lvl5finsishLine = Inactive(Make("FinishLine", null));
         functions.bonusLvlsTotalCoins = new[] { 10, 15, 20 };
 
         CutsceneManager cutscenes = Make("CutsceneManager", null, typeof(CutsceneManager)).GetComponent<CutsceneManager>();
@@ -104,7 +104,6 @@ public static class LevelScene
         Inactive(Make("Particles", successCam));
         Make("WaterParticles", Tagged("Water", null, "water"), typeof(EllipsoidParticleEmitter));
         Make("Platforms", null);
-        Make("Sun", null, typeof(Light)).GetComponent<Light>().flare = new Flare();
         Make("MainCamera", null, typeof(Camera), typeof(FlareLayer), typeof(VehicleCamera));
         foreach (Type pool in new[] { typeof(RoadPooling), typeof(TrafficPooling), typeof(CoinsPooling) })
         {
@@ -114,7 +113,6 @@ public static class LevelScene
         ArenaHandler arena = Make("ArenaHandler", null, typeof(ArenaHandler)).GetComponent<ArenaHandler>();
         arena.aiCars = Enumerable.Range(0, 2).Select(i => Engine.Prefab(EnemyCar("ArenaCar" + i, "Untagged"))).ToArray();
         arena.spawnPoints = Enumerable.Range(0, 2).Select(i => Make("ArenaSpawnPoint" + i, null).transform).ToArray();
-        arena.spawnPoints[1].position = new Vector3(20, 0, 0);
         Make("BatteryVideo", null, typeof(watchvideoForBattery));
         Make("CelebrationScript", null, typeof(CelebrationScript));
 

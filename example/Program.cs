@@ -70,6 +70,10 @@ public static class Program
             }
             Engine.Frame();
         }
+        catch (IndexOutOfRangeException)
+        {
+            Engine.output.WriteLine("error: " + words[0] + " needs an argument");
+        }
         catch (Exception e)
         {
             Engine.output.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);

@@ -13,6 +13,7 @@ public class LevelStartTests : GameTest
         GameObject player = GameObject.FindGameObjectWithTag("Player");
         Assert.Equal("Bull(Clone)", player.name);
         Assert.False(Shown("Platforms"));
+        Assert.Equal(1, PlayerPrefs.GetInt("FreeRoamPlays"));
         Assert.Equal(100, player.transform.position.x);
         Assert.False(Car().canControl);
         Assert.True(Shown("Level1") && Shown("Environment1"));
