@@ -48,7 +48,7 @@ public static class Program
                     }
                     return;
                 case "key":
-                    Engine.Press(Enum.Parse<KeyCode>(words[1]));
+                    Engine.Press(Enum.Parse<KeyCode>(words[1]), int.Parse(words.ElementAtOrDefault(2) ?? "1"));
                     return;
                 case "state":
                     State();

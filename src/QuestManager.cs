@@ -188,7 +188,7 @@ public class QuestManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+		if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
 		{
 			if (pauseToggle)
 			{
@@ -205,7 +205,7 @@ public class QuestManager : MonoBehaviour {
 			pauseToggle = !pauseToggle;
 		}
 		
-		else if (Input.GetKey(KeyCode.Escape))
+		else if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			if (pauseToggle)
 			{
@@ -215,6 +215,7 @@ public class QuestManager : MonoBehaviour {
 			
 			else
 			{
+				Time.timeScale = 0;
 				UiManager.Instance.PausePanel.gameObject.SetActive(true);
 			}
 			

@@ -116,7 +116,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			RoadPooling.Instance.Initializing ();
 			TrafficPooling.Instance.Initializing ();
 			CoinsPooling.Instance.Initializing ();
-			car.GetComponent<Rigidbody> ().AddRelativeForce (car.transform.forward * 250.0f, ForceMode.Acceleration);
+			car.GetComponent<Rigidbody> ().AddRelativeForce (Vector3.forward * 250.0f, ForceMode.Acceleration);
 			rccCarController.highwayMode = true;
 			rccCarController.highspeedsteerAngle = 15.0f;
 			car.AddComponent<PlayerHandler> ();

@@ -12,6 +12,10 @@ public class watchvideoForBattery : MonoBehaviour
         // Completing any rewarded video triggers the battery reward through this static event.
         ConsoliAds.onRewardedVideoAdCompletedEvent += onRewardedVideoCompleted;
     }
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoCompleted;
+    }
     public void watchVdieoForBattery()
     {
         // With no video ready, the popup closes without a reward.

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's player loop, driven from outside (the start and the tests): a scene is
 // filled, then woken (Awake for every component of an active object, in the order the objects were made),
 // then run frame by frame: Start once before a behaviour's first Update, Update, the coroutines and Invoke
-// calls whose scaled time is up, LateUpdate, and a scene load asked for during the frame. A frame is 1/50 s
-// of real time; Time.timeScale scales what the scripts see. Keys, triggers and clicks are delivered here.
+// calls whose scaled time is up, LateUpdate, and a scene load asked for during the frame. OnDestroy runs as
+// objects go. A frame is 1/50 s of real time; Time.timeScale scales what the scripts see. Keys, triggers
+// and clicks are delivered here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,7 @@ namespace UnityEngine
         public static readonly SortedDictionary<string, object> prefs = new SortedDictionary<string, object>();
         internal static int buildIndex;
         internal static KeyCode? key;
+        internal static KeyCode? held;
         static readonly List<Routine> routines = new List<Routine>();
         static bool running;
         static double time;
@@ -109,11 +111,15 @@ namespace UnityEngine
             }
         }
 
-        // The key is down, and held, for one frame.
-        public static void Press(KeyCode pressed)
+        // The key is down in the first frame and held for all of them.
+        public static void Press(KeyCode pressed, int frames = 1)
         {
-            key = pressed;
-            Frame();
+            key = held = pressed;
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+            }
+            held = null;
         }
 
         // Physics callbacks reach the object's behaviours whether they are enabled or not.

@@ -161,10 +161,18 @@ namespace UnityEngine
 
         internal IEnumerable<GameObject> Tree() => new[] { this }.Concat(transform.children.SelectMany(child => child.gameObject.Tree()));
 
+        // OnDestroy reaches the behaviours that had Awake.
         internal void Kill()
         {
             destroyed = true;
-            components.ForEach(component => component.destroyed = true);
+            foreach (Component component in components)
+            {
+                if (component is MonoBehaviour behaviour && behaviour.awoken)
+                {
+                    Engine.Call(behaviour, "OnDestroy");
+                }
+                component.destroyed = true;
+            }
         }
 
         // Copies the hierarchy with its components' field values, as Instantiate does.
@@ -277,6 +285,8 @@ namespace UnityEngine
         }
 
         public static Vector3 up => new Vector3(0, 1, 0);
+
+        public static Vector3 forward => new Vector3(0, 0, 1);
 
         public float magnitude => (float)Math.Sqrt(Dot(this, this));
 
@@ -427,7 +437,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Engine.key == key;
+        public static bool GetKey(KeyCode key) => Engine.key == key || Engine.held == key;
 
         public static bool GetKeyDown(KeyCode key) => Engine.key == key;
     }

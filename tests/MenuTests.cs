@@ -57,6 +57,9 @@ public class MenuTests : GameTest
         Run("key Escape");
         Assert.False(Shown("PausePanel"));
         Assert.Equal(1, Time.timeScale);
+        Run("key Escape 2");
+        Assert.True(Shown("PausePanel"));
+        Run("key Escape");
 
         Application.platform = RuntimePlatform.LinuxPlayer;
         Run("key Escape");
