@@ -80,7 +80,7 @@ public static class LevelScene
             (string tag, int count)[] targets = IsBonus(quest) || IsEnemyCarQuest(quest) ? new (string, int)[0] : dropTargets;
             functions.lvlDrpObjctTrgts[quest] = new UsefulFunctions.DropTargets
             {
-                targetObject = targets.Select(target => new UsefulFunctions.DropTargets.TrgtPrprtis { targetname = target.tag, count = target.count }).ToArray()
+                targetObject = targets.Select(target => new UsefulFunctions.DropTargets.TargetProperties { targetname = target.tag, count = target.count }).ToArray()
             };
             Transform[] arrowTargets = targets.SelectMany(target => Enumerable.Range(0, target.count).Select(i => Tagged(target.tag + i, level, target.tag, typeof(Collider)).transform)).ToArray();
             for (int i = 0; i < arrowTargets.Length; i++)

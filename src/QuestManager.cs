@@ -101,7 +101,7 @@ public class QuestManager : MonoBehaviour {
 	public int [] automoodSpeed;
 	#endregion
 	
-	GameObject clbrtionPrtlc;
+	GameObject celebrationParticles;
 	UsefulFunctions myfunctions;
 
 	
@@ -121,7 +121,7 @@ public class QuestManager : MonoBehaviour {
 	    successCam = GameObject.FindGameObjectWithTag("successCam");
         // The celebration particles must be the first child of the object tagged "successCam".
         // Start fails if that object or child is missing.
-        clbrtionPrtlc = successCam.transform.GetChild(0).gameObject;
+        celebrationParticles = successCam.transform.GetChild(0).gameObject;
          
         Screen.orientation = ScreenOrientation.LandscapeLeft;
         
@@ -451,15 +451,15 @@ public class QuestManager : MonoBehaviour {
     public void questProgression()
     {
 		GetComponent<CLProgress> ().updateLevel ("Quest", PlayerPrefs.GetInt ("Quest"));
-        int Gb = PlayerPrefs.GetInt("Quest");
+        int quest = PlayerPrefs.GetInt("Quest");
 				
 		// Values below 15 are written back unchanged, and 15 or more wraps to 0.
 		// CLProgress.updateLevel runs first, so the value read here is whatever it left.
-		if (Gb < 15)
+		if (quest < 15)
 		{
-			PlayerPrefs.SetInt("Quest", Gb);
+			PlayerPrefs.SetInt("Quest", quest);
 		}
-		else if (Gb >= 15 || Gb < 0) 
+		else if (quest >= 15 || quest < 0) 
 		{	
 			PlayerPrefs.SetInt("Quest", 0);
 		}
@@ -844,7 +844,7 @@ public class QuestManager : MonoBehaviour {
         successCam.GetComponent<Animator>().enabled = true;
         
         yield return new WaitForSeconds(wait);
-        clbrtionPrtlc.SetActive(true);
+        celebrationParticles.SetActive(true);
         yield return new WaitForSeconds(1.5f);
         successCam.GetComponent<Camera>().enabled = false;
         successCam.GetComponent<Animator>().enabled = false;

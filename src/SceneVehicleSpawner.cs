@@ -205,8 +205,8 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			foreach (Light headlight in headlights) {
 				if (headlight.name == "Head light") {
 					// Parenting makes each light shaft follow its headlight as the car moves.
-					GameObject lightShf = Instantiate (lightShaft, headlight.transform.position, headlight.transform.rotation) as GameObject;
-					lightShf.transform.parent = headlight.transform;
+					GameObject headlightShaft = Instantiate (lightShaft, headlight.transform.position, headlight.transform.rotation) as GameObject;
+					headlightShaft.transform.parent = headlight.transform;
 				}
 			}
 			break;

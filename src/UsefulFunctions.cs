@@ -12,13 +12,13 @@ public class UsefulFunctions : MonoBehaviour
     public class DropTargets
     {
         [Serializable]
-        public class TrgtPrprtis
+        public class TargetProperties
         {
             public string targetname;
             public int count;
         }
 
-        public TrgtPrprtis[] targetObject;
+        public TargetProperties[] targetObject;
     }
     
     [Serializable]
@@ -91,8 +91,8 @@ public class UsefulFunctions : MonoBehaviour
     {
         // The Quest value stored in PlayerPrefs indexes the per-level arrays, so lvlDrpObjctTrgts
         // needs an entry for every quest value reached.
-        DropTargets drpTrgts = lvlDrpObjctTrgts[PlayerPrefs.GetInt("Quest")];
-        foreach (DropTargets.TrgtPrprtis ObjProp in drpTrgts.targetObject)
+        DropTargets dropTargets = lvlDrpObjctTrgts[PlayerPrefs.GetInt("Quest")];
+        foreach (DropTargets.TargetProperties ObjProp in dropTargets.targetObject)
         {
             // Counts are decremented on the serialized entry itself, and entries already at zero
             // stop matching, so each target adds to totalObjectsCount exactly once.
@@ -104,7 +104,7 @@ public class UsefulFunctions : MonoBehaviour
                     totalObjectsCount += 1;
                     // With counts of 3 and 1, the level completes on the fourth matching drop,
                     // when totalObjectsCount reaches 2.
-                    if (totalObjectsCount >= drpTrgts.targetObject.Length)
+                    if (totalObjectsCount >= dropTargets.targetObject.Length)
                     {
                         // Quest 4 only raises isDropallLvl5 here and does not end the level.
                         if (PlayerPrefs.GetInt("Quest") == 4)
