@@ -160,27 +160,27 @@ public class QuestManager : MonoBehaviour {
         
 	}
 
-	IEnumerator Add1(){
+	IEnumerator ShowAd1(){
 		yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial (6);
 	}
 
-	IEnumerator Add2(){	
+	IEnumerator ShowAd2(){	
 		yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial (7);
 	}
 
-	IEnumerator Add3(){
+	IEnumerator ShowAd3(){
 		yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial (8);
 	}
 
-	IEnumerator Add4(){
+	IEnumerator ShowAd4(){
 		yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial (9);
 	}
 
-	IEnumerator Add5(){
+	IEnumerator ShowAd5(){
 		yield return new WaitForSeconds (1.5f);
 		ConsoliAds.Instance.ShowInterstitial (10);
 	}
@@ -238,8 +238,8 @@ public class QuestManager : MonoBehaviour {
 		}
 	
 		// Each branch clears isSuccess in the same frame, so a success runs questSuccessfull and
-		// queues its ad only once. Ad coroutines cycle by quest id: quests 0, 5 and 10 use Add1,
-		// and quest 7 uses Add3, which shows placement 8.
+		// queues its ad only once. Ad coroutines cycle by quest id: quests 0, 5 and 10 use ShowAd1,
+		// and quest 7 uses ShowAd3, which shows placement 8.
 		if(questId == 0 && isSuccess)
 		{
 			print ("Addlevel1");
@@ -248,7 +248,7 @@ public class QuestManager : MonoBehaviour {
             }
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add1());
+			StartCoroutine(ShowAd1());
 		}
 
 		else if(questId == 1 && isSuccess)
@@ -260,7 +260,7 @@ public class QuestManager : MonoBehaviour {
 			startQuest 				=  false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add2());
+			StartCoroutine(ShowAd2());
 		}
 
 		else if(questId == 2 && isSuccess)
@@ -272,7 +272,7 @@ public class QuestManager : MonoBehaviour {
 			startQuest 				=  false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add3());
+			StartCoroutine(ShowAd3());
             
 		}
 
@@ -288,7 +288,7 @@ public class QuestManager : MonoBehaviour {
             // Quests 3, 7 and 11 are the ones StartOk gives a timer, and only they set "Bonus" to
             // 1 on success.
             PlayerPrefs.SetInt("Bonus", 1);
-            StartCoroutine(Add4());
+            StartCoroutine(ShowAd4());
 		}
 
         else if (questId == 4 && isSuccess)
@@ -300,7 +300,7 @@ public class QuestManager : MonoBehaviour {
 			startQuest 				=  false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add5());
+			StartCoroutine(ShowAd5());
         }
 
         else if (questId == 5 && isSuccess)
@@ -312,7 +312,7 @@ public class QuestManager : MonoBehaviour {
 			startQuest 				=  false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add1());
+			StartCoroutine(ShowAd1());
         }
         else if (questId == 6 && isSuccess)
         {
@@ -323,7 +323,7 @@ public class QuestManager : MonoBehaviour {
 			startQuest 				=  false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add2());
+			StartCoroutine(ShowAd2());
         }
         else if (questId == 7 && isSuccess)
         {
@@ -335,7 +335,7 @@ public class QuestManager : MonoBehaviour {
 			questSuccessfull();
 			isSuccess = false;
             PlayerPrefs.SetInt("Bonus", 1);
-			StartCoroutine(Add3());
+			StartCoroutine(ShowAd3());
         }
         else if (questId == 8 && isSuccess)
         {
@@ -348,7 +348,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add4());
+			StartCoroutine(ShowAd4());
         }
         else if (questId == 9 && isSuccess)
         {
@@ -360,7 +360,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add5());
+			StartCoroutine(ShowAd5());
         }
         else if (questId == 10 && isSuccess)
         {
@@ -372,7 +372,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add1());
+			StartCoroutine(ShowAd1());
         }
         else if (questId == 11 && isSuccess)
         {
@@ -385,7 +385,7 @@ public class QuestManager : MonoBehaviour {
 			questSuccessfull();
 			isSuccess = false;
             PlayerPrefs.SetInt("Bonus", 1);
-			StartCoroutine(Add2());
+			StartCoroutine(ShowAd2());
         }
 
         else if (questId == 12 && isSuccess)
@@ -398,7 +398,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add3());
+			StartCoroutine(ShowAd3());
         }
         else if (questId == 13 && isSuccess)
         {
@@ -410,7 +410,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add4());
+			StartCoroutine(ShowAd4());
         }
         else if (questId == 14 && isSuccess)
         {
@@ -422,7 +422,7 @@ public class QuestManager : MonoBehaviour {
 			allowTimer				= false;
 			questSuccessfull();
 			isSuccess = false;
-			StartCoroutine(Add5());
+			StartCoroutine(ShowAd5());
         }
 
        
