@@ -117,7 +117,7 @@ public class QuestManager : MonoBehaviour {
 		// PlayerPrefs returns 0 when "TotalScore" was never saved, so a new player starts at 0.
 		TotalScore = PlayerPrefs.GetInt("TotalScore");
 		ShowScore (TotalScore);
-		cutsceneManager		= FindObjectOfType(typeof(CutsceneManager)) as CutsceneManager; 
+		cutsceneManager		= FindObjectOfType<CutsceneManager>(); 
 	    successCam = GameObject.FindGameObjectWithTag("successCam");
         // The celebration particles must be the first child of the object tagged "successCam".
         // Start fails if that object or child is missing.
@@ -128,7 +128,7 @@ public class QuestManager : MonoBehaviour {
         death = false;
 		celebrate = false;
         UiManager.Instance.failPanel.gameObject.SetActive(false);
-        celebrationScript = FindObjectOfType(typeof(CelebrationScript)) as CelebrationScript;
+        celebrationScript = FindObjectOfType<CelebrationScript>();
         
         setQuestID(PlayerPrefs.GetInt("Quest"));
 		GetComponent<UsefulFunctions> ().EnableEnvAssets(PlayerPrefs.GetInt("Quest"));

@@ -42,7 +42,6 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		// physics and animation.
 		Time.timeScale = 1.2f;
 		Application.targetFrameRate = 50;
-		playerCars = new GameObject [VehicleList.Instance.playerCars.Length];
 		playerCars = VehicleList.Instance.playerCars;
 		carCamera = FindObjectOfType<VehicleCamera> ();
 		lightShaft = Resources.Load ("LightShaft", typeof(GameObject)) as GameObject;
@@ -61,7 +60,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 		// Both PlayerPrefs keys read 0 when unset, so a fresh install spawns vehicle 0 at quest
 		// 0's start point. An index past the end of playerCars throws.
 		Transform spawnPoints = QuestManager.Instance.GetPlayerTransform (PlayerPrefs.GetInt ("Quest"));
-		GameObject car = Instantiate (playerCars [carIndex], spawnPoints.position, spawnPoints.rotation) as GameObject;
+		GameObject car = Instantiate (playerCars [carIndex], spawnPoints.position, spawnPoints.rotation);
 		rccCarController = car.GetComponent<RCCCarControllerV2> ();
 
 		//Game and day season
@@ -205,7 +204,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			foreach (Light headlight in headlights) {
 				if (headlight.name == "Head light") {
 					// Parenting makes each light shaft follow its headlight as the car moves.
-					GameObject headlightShaft = Instantiate (lightShaft, headlight.transform.position, headlight.transform.rotation) as GameObject;
+					GameObject headlightShaft = Instantiate (lightShaft, headlight.transform.position, headlight.transform.rotation);
 					headlightShaft.transform.parent = headlight.transform;
 				}
 			}

@@ -55,7 +55,7 @@ private static UiManager _instance;
         pause_btn.gameObject.SetActive(false);
         respawnButton.gameObject.SetActive(false);
 		
-		rccCanvas.GetComponent<Canvas> ().enabled = false;
+		rccCanvas.enabled = false;
 	}
 	public void DisableGuiForCutscene()
 	{
@@ -74,7 +74,7 @@ private static UiManager _instance;
             pause_btn.gameObject.SetActive(true);
             respawnButton.gameObject.SetActive(true);
         }
-		rccCanvas.GetComponent<Canvas> ().enabled = true;
+		rccCanvas.enabled = true;
         if(PlayerPrefs.GetInt("Quest") > 4)
         {
             autoMovingButton.gameObject.SetActive(false);

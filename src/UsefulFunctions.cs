@@ -63,9 +63,9 @@ public class UsefulFunctions : MonoBehaviour
     void Start()
     {
         countSpawnTxt.SetText(countSpawn.ToString());
-        rccCarcontroller = GameObject.FindObjectOfType(typeof(RCCCarControllerV2)) as RCCCarControllerV2;
+        rccCarcontroller = GameObject.FindObjectOfType<RCCCarControllerV2>();
         currentArrowTargets = arrowTargets[PlayerPrefs.GetInt("Quest")].levelTargets;
-        arrowScript = FindObjectOfType(typeof(arrow)) as arrow;
+        arrowScript = FindObjectOfType<arrow>();
         if (CheckForBonusLevel())
         {
             print("This is bonus level");
