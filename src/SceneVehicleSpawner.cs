@@ -94,7 +94,7 @@ public class SceneVehicleSpawner : MonoBehaviour {
 			carCamera.reverseCam = car.GetComponent<VehicleCameraConfig> ().reverseCam;
 			// GameObject.Find returns only active objects, so the check keeps SetActive from
 			// running on null when Platforms is absent or already hidden.
-			if (carIndex == 8 && GameObject.Find ("Platforms")) {
+			if (carIndex == (int)VehicleList.Vehicle_List.Bull && GameObject.Find ("Platforms")) {
 				
 				GameObject.Find ("Platforms").SetActive (false);
 			}
